@@ -646,11 +646,11 @@ namespace LuaFramework {
 			if (num < 10000 && num > -10000) {
 				return num.ToString();
 			}else if (num < 1000000 && num > -1000000) {
-                return Math.Round((num / 1000.0),2) + "K";
+                return Math.Round((num / 1000.0),2, MidpointRounding.AwayFromZero) + "K";
 			}else if (num < 1000000000 && num > -1000000000) {
-                return Math.Round((num / 1000000.0),2) + "M";
+                return Math.Round((num / 1000000.0),2, MidpointRounding.AwayFromZero) + "M";
 			} else {
-                return Math.Round((num / 1000000000.0),2) + "B";
+                return Math.Round((num / 1000000000.0),2, MidpointRounding.AwayFromZero) + "B";
 			}
 		}
         /// <summary>
@@ -910,12 +910,12 @@ namespace LuaFramework {
             }
         }
         /// <summary>
-        /// LocalAxisAdd treats the angle as an offset, so the current x and y copied from
-        /// eulerAngles are added again along with z.
+        /// LocalAxisAdd treats the angle as an offset, so only z is added; x and y stay as they
+        /// are.
         /// </summary>
         public static void RotationZ(GameObject go, float duration, float z, LuaFunction func)
         {
-            Vector3 angle = go.transform.eulerAngles;
+            Vector3 angle = Vector3.zero;
             angle.z = z;
             Tweener tweener = go.transform.DOLocalRotate(angle, duration, RotateMode.LocalAxisAdd);
             if (func != null)

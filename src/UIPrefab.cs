@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace LuaFramework {
+    public class UIPrefab : MonoBehaviour {
+        public GameObject target;       // set in the scene
+    }
+}
