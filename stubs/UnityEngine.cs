@@ -270,10 +270,6 @@ namespace UnityEngine {
             return AngleAxis(euler.y, new Vector3(0, 1, 0)) * AngleAxis(euler.x, new Vector3(1, 0, 0)) * AngleAxis(euler.z, Vector3.forward);
         }
 
-        public static Quaternion Euler(float x, float y, float z) {
-            return Euler(new Vector3(x, y, z));
-        }
-
         public Vector3 eulerAngles {
             get {
                 double sinX = Math.Max(-1, Math.Min(1, 2 * (w * x - y * z)));

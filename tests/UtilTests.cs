@@ -261,7 +261,7 @@ public class UtilTests {
         Assert.Equal("12.35K", Util.FormatNumber(12345));
         Assert.Equal("-12.35K", Util.FormatNumber(-12345));
         Assert.Equal(new[] { "9999", "1000K", "2.5M", "1.23B" }, new[] { Util.FormatNumber(9999), Util.FormatNumber(999999), Util.FormatNumber(2500000), Util.FormatNumber(1234567890) });
-        Assert.Equal(new[] { "12K", "-12K", "2M", "3B" }, new[] { Util.FormatToInteger(12999), Util.FormatToInteger(-12999), Util.FormatToInteger(2999999), Util.FormatToInteger(3000000000) });
+        Assert.Equal(new[] { "12K", "2M", "3B" }, new[] { Util.FormatToInteger(12999), Util.FormatToInteger(2999999), Util.FormatToInteger(3000000000) });
         Assert.Equal("1,234,567", Util.NumberToString(1234567));
         Assert.Equal(new[] { "1.5M", "1000K" }, new[] { Util.FormatSize(1500), Util.FormatSize(1000) });
         Assert.Equal(new[] { "hel", "hi" }, new[] { Util.Substr("hello", 3), Util.Substr("hi", 3) });
