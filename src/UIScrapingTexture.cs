@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using LuaInterface;
 using UnityEngine;
@@ -41,8 +42,8 @@ namespace LuaFramework {
         /// </summary>
         public void Scrape(Vector3 localPos) {
             float cx = localPos.x + width / 2f, cy = localPos.y + height / 2f;
-            for (int y = 0; y < height; y++) {
-                for (int x = 0; x < width; x++) {
+            for (int y = (int)Math.Max(0, cy - brushSize); y < Math.Min(height, cy + brushSize); y++) {
+                for (int x = (int)Math.Max(0, cx - brushSize); x < Math.Min(width, cx + brushSize); x++) {
                     float dx = x + 0.5f - cx, dy = y + 0.5f - cy;
                     if (dx * dx + dy * dy > brushSize * brushSize || cleared[y * width + x]) continue;
                     cleared[y * width + x] = true;

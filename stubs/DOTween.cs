@@ -56,12 +56,8 @@ namespace DG.Tweening {
             if (delay > 0) return;
             elapsed -= delay;
             delay = 0;
-            if (loops >= 0 && elapsed >= duration * loops) {
-                DOTween.tweens.Remove(this);
-                Finish();
-                return;
-            }
-            Goto(elapsed);
+            if (loops >= 0 && elapsed >= duration * loops) Kill(true);
+            else Goto(elapsed);
         }
 
         void Finish() {
@@ -174,9 +170,11 @@ namespace DG.Tweening {
         public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10) {
             Vector3[] points = new Vector3[path.Length + 1];
             path.CopyTo(points, 1);
-            return new Tweener(target, duration, () => points[0] = target.localPosition, t => {
-                float length = 0;
+            float length = 0;
+            return new Tweener(target, duration, () => {
+                points[0] = target.localPosition;
                 for (int i = 1; i < points.Length; i++) length += (points[i] - points[i - 1]).magnitude;
+            }, t => {
                 float left = length * t;
                 for (int i = 1; i < points.Length; i++) {
                     float segment = (points[i] - points[i - 1]).magnitude;
