@@ -449,7 +449,7 @@ namespace LuaFramework {
 		/// layer, so it overlays the original.
 		/// </summary>
 		public static GameObject Copy(GameObject go) {
-			GameObject _go = GameObject.Instantiate(go) as GameObject;
+			GameObject _go = GameObject.Instantiate(go);
 			_go.transform.parent = go.transform.parent;
 			_go.transform.localPosition = go.transform.localPosition;
 			_go.transform.localRotation = go.transform.localRotation;
@@ -464,7 +464,7 @@ namespace LuaFramework {
 			ResourceManager manager = null;
 			manager = LuaHelper.GetResManager();
 			GameObject prefab = manager.LoadPrefab(name);
-			GameObject _go = GameObject.Instantiate(prefab) as GameObject;
+			GameObject _go = GameObject.Instantiate(prefab);
 			_go.transform.parent = parent.transform;
 			_go.transform.localPosition = Vector3.zero;
 			_go.transform.localEulerAngles = Vector3.zero;
@@ -684,7 +684,7 @@ namespace LuaFramework {
         /// </summary>
         public static string FormatSize(float size) {
             if(size > 1000) {
-                return Math.Round((double)(size * 0.001f), 1) + "M";
+                return Math.Round(size * 0.001f, 1) + "M";
             }else {
                 return size + "K";
             }

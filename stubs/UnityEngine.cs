@@ -23,8 +23,8 @@ namespace UnityEngine {
             go.Unload();
         }
 
-        public static Object Instantiate(Object original) {
-            GameObject source = (GameObject)original;
+        public static T Instantiate<T>(T original) where T : Object {
+            GameObject source = original as GameObject;
             GameObject copy = new GameObject(source.name + "(Clone)");
             copy.layer = source.layer;
             Transform from = source.transform, to = copy.transform;
@@ -38,9 +38,9 @@ namespace UnityEngine {
                 copy.components.Add(clone);
             }
             foreach (Transform child in from.children) {
-                ((GameObject)Instantiate(child.gameObject)).transform.Attach(to);
+                Instantiate(child.gameObject).transform.Attach(to);
             }
-            return copy;
+            return copy as T;
         }
 
         public static implicit operator bool(Object obj) {
