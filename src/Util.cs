@@ -294,8 +294,7 @@ namespace LuaFramework {
         public static void SetSprite(GameObject go, string atlasName,string spriteName)
         {
             UISprite sprite = go.GetComponent<UISprite>();
-            ResourceManager manager = null;
-            manager = LuaHelper.GetResManager();
+            ResourceManager manager = LuaHelper.GetResManager();
             GameObject bundle = manager.LoadPrefab(atlasName);
             if (bundle != null)
             {
@@ -315,8 +314,7 @@ namespace LuaFramework {
             UISprite sprite = go.GetComponent<UISprite>();
             if (sprite.atlas.name == atlasName)
                 return;
-            ResourceManager manager = null;
-            manager = LuaHelper.GetResManager();
+            ResourceManager manager = LuaHelper.GetResManager();
             GameObject bundle = manager.LoadPrefab(atlasName);
             if (bundle != null)
             {
@@ -461,8 +459,7 @@ namespace LuaFramework {
 		/// Throws if the prefab cannot be loaded, because Instantiate receives null.
 		/// </summary>
 		public static GameObject NewPrefab(string name, GameObject parent) {
-			ResourceManager manager = null;
-			manager = LuaHelper.GetResManager();
+			ResourceManager manager = LuaHelper.GetResManager();
 			GameObject prefab = manager.LoadPrefab(name);
 			GameObject _go = GameObject.Instantiate(prefab);
 			_go.transform.parent = parent.transform;
@@ -597,35 +594,31 @@ namespace LuaFramework {
 		/// The handler passes the registered object rather than the sender. Handlers accumulate on
 		/// each call, so registering twice fires twice.
 		/// </summary>
-		public static void AddClick(GameObject go, LuaFunction luafuc) {
+		public static void AddClick(GameObject go, LuaFunction func) {
 			UIEventListener.Get(go).onClick += delegate(GameObject o) {
-				LuaFunction func = luafuc;
 				func.Call(go);
 			};
 		}
 		        
-        public static void AddDragOver(GameObject go, LuaFunction luafuc)
+        public static void AddDragOver(GameObject go, LuaFunction func)
         {
             UIEventListener.Get(go).onDragOver += delegate (GameObject o) {
-                LuaFunction func = luafuc;
                 func.Call(go);
             };
         }
 
-        public static void AddDragOut(GameObject go, LuaFunction luafuc)
+        public static void AddDragOut(GameObject go, LuaFunction func)
         {
             UIEventListener.Get(go).onDragOut += delegate (GameObject o) {
-                LuaFunction func = luafuc;
                 func.Call(go);
             };
         }
         /// <summary>
         /// Fires on both press and release; isPress tells them apart.
         /// </summary>
-        public static void AddPress(GameObject go, LuaFunction luafuc)
+        public static void AddPress(GameObject go, LuaFunction func)
         {
             UIEventListener.Get (go).onPress += delegate(GameObject o, bool isPress) {
-                LuaFunction func = luafuc;
                 func.Call(go, isPress);
 			}; 
 		}
@@ -704,8 +697,7 @@ namespace LuaFramework {
         }
 
         public static GameObject LoadPrefab(string name) {
-            ResourceManager manager = null;
-            manager = LuaHelper.GetResManager();
+            ResourceManager manager = LuaHelper.GetResManager();
             GameObject prefab = manager.LoadPrefab(name);
             return prefab;
         }
@@ -830,7 +822,7 @@ namespace LuaFramework {
         }
 
         public static void Move(GameObject go, float duration, Vector3 pos) {
-            Tween tween = go.transform.DOLocalMove(pos, duration, false);
+            go.transform.DOLocalMove(pos, duration, false);
         }
         public static void Move(GameObject go, float duration, Vector3 pos, LuaFunction func)
         {
@@ -862,11 +854,11 @@ namespace LuaFramework {
         }
 
         public static void Scale(GameObject go, float duration, float scale) {
-            Tween tween = go.transform.DOScale(scale, duration);
+            go.transform.DOScale(scale, duration);
         }
         public static void Scale(GameObject go, float duration, Vector3 scale)
         {
-            Tween tween = go.transform.DOScale(scale, duration);
+            go.transform.DOScale(scale, duration);
         }
         public static void Scale(GameObject go, float duration, float delay, float scale, LuaFunction func)
         {
@@ -968,7 +960,7 @@ namespace LuaFramework {
         }
 
         public static void DrawLine(GameObject go, float duration, Vector3[] lineVertexs, Color color) {
-            LineDrawer line = LineDrawer.Draw(go, lineVertexs, duration, color);
+            LineDrawer.Draw(go, lineVertexs, duration, color);
         }
 
         public static void InitEncrypt(string key, string iv) {
@@ -1020,8 +1012,7 @@ namespace LuaFramework {
         public static string UrlToName(string spriteName) {
             int start = spriteName.LastIndexOf("/")+1;
             int end = spriteName.LastIndexOf(".");
-            string _str = spriteName.Substring(start, end - start);
-            return _str;
+            return spriteName.Substring(start, end - start);
         }
         public static void SetProgressValue(GameObject go, float value) {
             UIProgressBar bar = go.GetComponent<UIProgressBar>();
