@@ -232,8 +232,8 @@ namespace LuaFramework {
         public static bool TrySetSprite(GameObject go, string spriteName)
         {
             UISprite sprite = go.GetComponent<UISprite>();
-            UISpriteData uisprite = sprite.atlas.GetSprite(spriteName);
-            if(uisprite != null)
+            UISpriteData spriteData = sprite.atlas.GetSprite(spriteName);
+            if(spriteData != null)
             {
                 sprite.spriteName = spriteName;
                 sprite.MakePixelPerfect();
@@ -244,8 +244,8 @@ namespace LuaFramework {
         public static bool TrySetSprite(GameObject go, string spriteName, bool isPerfect)
         {
             UISprite sprite = go.GetComponent<UISprite>();
-            UISpriteData uisprite = sprite.atlas.GetSprite(spriteName);
-            if (uisprite != null)
+            UISpriteData spriteData = sprite.atlas.GetSprite(spriteName);
+            if (spriteData != null)
             {
                 sprite.spriteName = spriteName;
                 if(isPerfect)
@@ -973,10 +973,10 @@ namespace LuaFramework {
         /// holding "data" and "sign". InitEncrypt has to run first so that both values are set.
         /// </summary>
         public static string Encrypt(string strText) {
-            string key = Encryption.AES_IV;
+            string iv = Encryption.AES_IV;
             string md5 = Util.RandomMD5();
-            string aes_base64 = Encryption.AESEncrypt(strText, md5, key);
-            string rsa_base64 = Encryption.RSAEncrypt(key + md5, Encryption.PublicKey);
+            string aes_base64 = Encryption.AESEncrypt(strText, md5, iv);
+            string rsa_base64 = Encryption.RSAEncrypt(iv + md5, Encryption.PublicKey);
             // The doubled braces are literal braces in string.Format. The values go in unescaped,
             // so they must not contain quotes.
             string str = string.Format("{{\"data\":\"{0}\",\"sign\":\"{1}\"}}", aes_base64, rsa_base64);
@@ -1009,10 +1009,10 @@ namespace LuaFramework {
         /// Returns the text between the last '/' and the last '.', so "a/b/c.png" gives "c". Throws
         /// when there is no '.' or when the dot comes before the slash.
         /// </summary>
-        public static string UrlToName(string spriteName) {
-            int start = spriteName.LastIndexOf("/")+1;
-            int end = spriteName.LastIndexOf(".");
-            return spriteName.Substring(start, end - start);
+        public static string UrlToName(string url) {
+            int start = url.LastIndexOf("/")+1;
+            int end = url.LastIndexOf(".");
+            return url.Substring(start, end - start);
         }
         public static void SetProgressValue(GameObject go, float value) {
             UIProgressBar bar = go.GetComponent<UIProgressBar>();
