@@ -12,14 +12,14 @@ namespace LuaFramework {
     /// Holds the game's Lua state and binds Util and the types Lua calls it with.
     /// </summary>
     public class LuaManager : MonoBehaviour {
-        static readonly Encoding bytes = Encoding.GetEncoding("ISO-8859-1");   // one char a byte
+        static readonly Encoding latin1 = Encoding.GetEncoding("ISO-8859-1");   // one char a byte
         Script lua;
 
         void Awake() {
             CustomConvertersCollection converters = Script.GlobalOptions.CustomConverters;
             converters.SetScriptToClrCustomConversion(DataType.Function, typeof(LuaFunction), v => new LuaFunction(v.Function));
-            converters.SetScriptToClrCustomConversion(DataType.String, typeof(byte[]), v => bytes.GetBytes(v.String));
-            converters.SetClrToScriptCustomConversion<LuaByteBuffer>((script, b) => DynValue.NewString(bytes.GetString(b.buffer)));
+            converters.SetScriptToClrCustomConversion(DataType.String, typeof(byte[]), v => latin1.GetBytes(v.String));
+            converters.SetClrToScriptCustomConversion<LuaByteBuffer>((script, b) => DynValue.NewString(latin1.GetString(b.buffer)));
             lua = new Script();
             lua.Options.ScriptLoader = new FileSystemScriptLoader();
             foreach (Type type in new[] { typeof(Util), typeof(GameObject), typeof(Transform), typeof(Vector2), typeof(Vector3), typeof(Color), typeof(TweenArgs) }) {
